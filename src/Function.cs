@@ -55,7 +55,7 @@ namespace LottoQR
         {
             try
             {
-                string apiUrl = string.Format("https://www.geniecontents.com/api/v1/lotto?drawNo={0}", no);
+                string apiUrl = string.Format("{0}?drawNo={1}", Constants.LottoApiUrl, no);
 
                 using (WebClient httpClient = new WebClient())
                 {
@@ -357,7 +357,7 @@ namespace LottoQR
         {
             try
             {
-                string apiUrl = string.Format("https://www.geniecontents.com/api/v1/lotto");
+                string apiUrl = string.Format(Constants.LottoApiUrl);
 
                 using (WebClient httpClient = new WebClient())
                 {

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using LottoQR.Structor;
 using Xunit;
 
@@ -7,7 +9,8 @@ namespace LottoQR.Tests
 {
     /// <summary>
     /// App.Database is a process-wide static in the documents folder: every test that uses it
-    /// runs in this collection, with the folder pointed at a temporary one before the first use.
+    /// runs in this collection, with the folder pointed at a temporary one before the first use,
+    /// and the app pointed at the stand-in results service.
     /// </summary>
     [CollectionDefinition("App")]
     public class AppCollection : ICollectionFixture<AppStore> { }
@@ -19,6 +22,22 @@ namespace LottoQR.Tests
             string documents = Path.Combine(Path.GetTempPath(), "LottoQR.Tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(documents);
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", documents);
+
+            int port = FreePort();
+            new LottoService.ResultsService(port, LottoService.ResultsService.DefaultDataFile);
+            ServiceUrl = string.Format("http://127.0.0.1:{0}{1}", port, LottoService.ResultsService.Path);
+            Constants.LottoApiUrl = ServiceUrl;
+        }
+
+        public static string ServiceUrl { get; private set; }
+
+        public static int FreePort()
+        {
+            var socket = new TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            int port = ((IPEndPoint)socket.LocalEndpoint).Port;
+            socket.Stop();
+            return port;
         }
 
         public static void Clear()
