@@ -41,11 +41,11 @@ namespace LottoQR
             InitializeComponent();
 
             //마지막로또 정보 가져오기
-            Constants.LastNo = Database.GetLottoHistorys().Max(c => Int32.Parse(c.NO)).ToString();
+            Constants.LastNo = Database.GetLottoHistorys().Select(c => Int32.Parse(c.NO)).DefaultIfEmpty().Max().ToString();
             LottoInfo TLottoInfo = Function.GetLastLottoInfo();
             // When the online lookup fails, the newest stored draw is used instead, so LastNo
-            // stays at the highest number already in the database.
-            if (TLottoInfo == null)
+            // stays at the highest number already in the database ("0" on an empty one).
+            if (TLottoInfo == null && Database.GetLottoHistory(Constants.LastNo) != null)
             {
                 LottoHistory tLottoHistory = Database.GetLottoHistory(Constants.LastNo);
                 TLottoInfo = new LottoInfo();
