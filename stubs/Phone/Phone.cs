@@ -24,7 +24,7 @@ namespace Phone
         /// <summary>
         /// How long the UI thread runs after a gesture before the screen is printed.
         /// </summary>
-        public static int SettleMilliseconds = 500;
+        const int SettleMilliseconds = 500;
 
         readonly TextWriter output;
         readonly UiThread ui;

@@ -54,9 +54,13 @@ namespace Phone
 
         public void BeginInvoke(Action action)
         {
-            if (!queue.IsAddingCompleted)
+            try
             {
                 queue.Add(action);
+            }
+            catch (InvalidOperationException)
+            {
+                // the phone is stopped: nothing runs any more
             }
         }
 

@@ -33,7 +33,7 @@ namespace LottoQR.Tests
 
         public void Dispose()
         {
-            phone.Stop();
+            phone?.Stop();
             Constants.LottoApiUrl = AppStore.ServiceUrl;
         }
 
