@@ -40,17 +40,9 @@ namespace LottoService
 
         async Task Serve()
         {
-            while (listener.IsListening)
+            while (true)
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = await listener.GetContextAsync();
-                }
-                catch (Exception) when (!listener.IsListening)
-                {
-                    return;
-                }
+                var context = await listener.GetContextAsync();
                 var (status, reply) = Answer(context.Request);
                 byte[] bytes = Encoding.UTF8.GetBytes(reply);
                 context.Response.StatusCode = status;
@@ -81,11 +73,6 @@ namespace LottoService
                 ["body"] = draw.DeepClone(),
             };
             return (200, reply.ToJsonString());
-        }
-
-        public void Stop()
-        {
-            listener.Stop();
         }
     }
 }

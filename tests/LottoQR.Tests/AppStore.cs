@@ -25,13 +25,23 @@ namespace LottoQR.Tests
 
             int port = FreePort();
             new LottoService.ResultsService(port, LottoService.ResultsService.DefaultDataFile);
-            ServiceUrl = string.Format("http://127.0.0.1:{0}{1}", port, LottoService.ResultsService.Path);
+            ServiceUrl = Url(port);
             Constants.LottoApiUrl = ServiceUrl;
         }
 
         public static string ServiceUrl { get; private set; }
 
-        public static int FreePort()
+        /// <summary>
+        /// The service's address on a port where nothing listens.
+        /// </summary>
+        public static string UnreachableUrl => Url(FreePort());
+
+        static string Url(int port)
+        {
+            return string.Format("http://127.0.0.1:{0}{1}", port, LottoService.ResultsService.Path);
+        }
+
+        static int FreePort()
         {
             var socket = new TcpListener(IPAddress.Loopback, 0);
             socket.Start();

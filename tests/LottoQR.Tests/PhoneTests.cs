@@ -40,7 +40,7 @@ namespace LottoQR.Tests
         [Fact]
         public void AFreshInstallStartsOfflineThenSyncsFromDrawOne()
         {
-            Constants.LottoApiUrl = string.Format("http://127.0.0.1:{0}/api/v1/lotto", AppStore.FreePort());
+            Constants.LottoApiUrl = AppStore.UnreachableUrl;
             Assert.Contains("[스 캔 하 기]", Start());
             Assert.Equal("0", Constants.LastNo);
             Assert.Empty(App.Database.GetLottoHistorys());

@@ -48,7 +48,7 @@ namespace LottoQR.Tests
             Assert.Equal(new[] { "6", "12", "18", "25", "36", "43" }, newest.nums);
             Assert.Equal("3", newest.bnum);
 
-            Constants.LottoApiUrl = string.Format("http://127.0.0.1:{0}/api/v1/lotto", AppStore.FreePort());
+            Constants.LottoApiUrl = AppStore.UnreachableUrl;
             try
             {
                 Assert.Null(Function.GetLastLottoInfo());
