@@ -79,7 +79,14 @@ namespace LottoQR
 				string[] qrNumbers = confirmLottoNumbers.Split(splitChar);
 
 				//회차 추출/숫자0 제거
-				var drawNo = int.Parse(qrNumbers[0]).ToString();
+				// A payload that does not start with a draw number is no ticket: only the raw
+				// text stays shown.
+				if (!int.TryParse(qrNumbers[0], out int no))
+				{
+					scanNumberListView.EndRefresh();
+					return;
+				}
+				var drawNo = no.ToString();
 				
 				//회차 정보 가져오기
 				var lottoInfo = Function.GetLottoInfo(drawNo);

@@ -49,7 +49,7 @@ namespace LottoQR
 
         /// <summary>
         /// Fetches one draw by number. Returns null on an "invalid" reply or on any network or
-        /// parse error, so callers skip that number.
+        /// parse error.
         /// </summary>
         public static LottoAPIInfo GetLottoHistoryInfo(string no)
         {
@@ -228,8 +228,8 @@ namespace LottoQR
 
         /// <summary>
         /// Downloads the draws after the newest stored one, up to Constants.LastNo. If the table is
-        /// empty, it starts from draw 1. Runs on a background thread. Any exception ends the run,
-        /// and draws saved so far are kept.
+        /// empty, it starts from draw 1. Runs on a background thread. A draw that can't be fetched
+        /// or any exception ends the run, and draws saved so far are kept.
         /// </summary>
         public static void GetAllLottoHistory()
         {
@@ -245,8 +245,8 @@ namespace LottoQR
 
                     if (lastNo != maxNo)
                     {
-                        // A draw the service does not return is skipped. Later runs resume only
-                        // above the highest stored number.
+                        // The run stops at the first draw the service does not return, so later
+                        // runs, which resume above the highest stored number, fetch it again.
                         for (int i = maxNo + 1; i < lastNo + 1; i++)
                         {
                             var result = GetLottoHistoryInfo(i.ToString());
@@ -255,6 +255,10 @@ namespace LottoQR
                             {
                                 LottoHistory tLottoHistory = ConvertLottoHistory(result);
                                 App.Database.SaveLottoHistory(tLottoHistory);
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                     }
@@ -270,6 +274,10 @@ namespace LottoQR
                         {
                             LottoHistory tLottoHistory = ConvertLottoHistory(result);
                             App.Database.SaveLottoHistory(tLottoHistory);
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
 

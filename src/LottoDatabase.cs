@@ -55,7 +55,7 @@ namespace LottoQR
         public int DeleteConfirmNumber(int id)
         {
             var item = database.Table<ConfirmNumber>().Where(i => i.ID == id).FirstOrDefault();
-            return database.Delete(item);
+            return item == null ? 0 : database.Delete(item);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace LottoQR
         public int DeleteLottoHistory(int id)
         {
             var item = database.Table<LottoHistory>().Where(i => i.ID == id).FirstOrDefault();
-            return database.Delete(item);
+            return item == null ? 0 : database.Delete(item);
         }
     }
 

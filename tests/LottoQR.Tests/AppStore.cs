@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using LottoQR.Structor;
 using Xunit;
 
@@ -35,6 +37,21 @@ namespace LottoQR.Tests
         /// The service's address on a port where nothing listens.
         /// </summary>
         public static string UnreachableUrl => Url(FreePort());
+
+        /// <summary>
+        /// Starts another service on a free port with every sample draw but one, and returns its
+        /// address.
+        /// </summary>
+        public static string ServiceUrlWithout(int drawNo)
+        {
+            var draws = JsonNode.Parse(File.ReadAllText(LottoService.ResultsService.DefaultDataFile)).AsArray();
+            draws.Remove(draws.First(d => (int)d["drawNo"] == drawNo));
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, draws.ToJsonString());
+            int port = FreePort();
+            new LottoService.ResultsService(port, file);
+            return Url(port);
+        }
 
         static string Url(int port)
         {

@@ -14,6 +14,17 @@ namespace LottoQR.Tests
             AppStore.Clear();
             Constants.LastNo = "5";
 
+            Constants.LottoApiUrl = AppStore.ServiceUrlWithout(3);
+            try
+            {
+                Function.GetAllLottoHistory();
+            }
+            finally
+            {
+                Constants.LottoApiUrl = AppStore.ServiceUrl;
+            }
+            Assert.Equal(new[] { "1", "2" }, App.Database.GetLottoHistorys().Select(c => c.NO).OrderBy(c => c));
+
             Function.GetAllLottoHistory();
 
             var rows = App.Database.GetLottoHistorys().OrderBy(c => int.Parse(c.NO)).ToList();
@@ -26,7 +37,7 @@ namespace LottoQR.Tests
         }
 
         [Fact]
-        public void SyncFetchesOnlyDrawsAboveTheNewestStoredAndSkipsMissingOnes()
+        public void SyncFetchesOnlyDrawsAboveTheNewestStoredAndStopsAtAMissingOne()
         {
             AppStore.Clear();
             AppStore.Store("3", "1,2,3,4,5,6", "7");
