@@ -89,7 +89,7 @@ namespace LottoQR.Tests
             Assert.Contains("(추첨전 입니다.)", screen);
             Assert.Equal("(6 Gray) (12 Gray) (18 Gray) (25 Gray) (36 Gray) (43 Gray)", screen.Last());
 
-            Thread.Sleep(1000); // the page's DelayBetweenDetections
+            Thread.Sleep(scanner.DelayBetweenDetections);
             screen = phone.Gesture("camera https://example.com/search?q=lotto").Split(Environment.NewLine);
             Assert.DoesNotContain("app error", output.ToString());
             Assert.Equal("(6 Gray) (12 Gray) (18 Gray) (25 Gray) (36 Gray) (43 Gray)", screen.Last());
