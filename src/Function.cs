@@ -67,9 +67,7 @@ namespace LottoQR
                         return null;
                     }
 
-                    var data = JsonConvert.DeserializeObject<LottoAPIInfo>(text);
-
-                    return data;
+                    return JsonConvert.DeserializeObject<LottoAPIInfo>(text);
                 }
 
             }
@@ -134,7 +132,7 @@ namespace LottoQR
         {
             try
             {
-                List<CheckConfirmNumber> resultLis = new List<CheckConfirmNumber>();
+                List<CheckConfirmNumber> resultList = new List<CheckConfirmNumber>();
 
                 LottoHistory lottoHistory = App.Database.GetLottoHistory(no);
 
@@ -190,10 +188,10 @@ namespace LottoQR
                     // "1,9".
                     result.WinningNumber = String.Join(",", resultItems);
                     
-                    resultLis.Add(result);
+                    resultList.Add(result);
                 }
 
-                return resultLis;
+                return resultList;
             }
             catch (Exception ex)
             {
@@ -253,8 +251,7 @@ namespace LottoQR
 
                             if (result != null)
                             {
-                                LottoHistory tLottoHistory = ConvertLottoHistory(result);
-                                App.Database.SaveLottoHistory(tLottoHistory);
+                                App.Database.SaveLottoHistory(ConvertLottoHistory(result));
                             }
                             else
                             {
@@ -272,8 +269,7 @@ namespace LottoQR
 
                         if (result != null)
                         {
-                            LottoHistory tLottoHistory = ConvertLottoHistory(result);
-                            App.Database.SaveLottoHistory(tLottoHistory);
+                            App.Database.SaveLottoHistory(ConvertLottoHistory(result));
                         }
                         else
                         {
@@ -365,7 +361,7 @@ namespace LottoQR
         {
             try
             {
-                string apiUrl = string.Format(Constants.LottoApiUrl);
+                string apiUrl = Constants.LottoApiUrl;
 
                 using (WebClient httpClient = new WebClient())
                 {
@@ -375,19 +371,15 @@ namespace LottoQR
                         return null;
                     }
 
-                    var data = JsonConvert.DeserializeObject<LottoAPIInfo>(text);
+                    var body = JsonConvert.DeserializeObject<LottoAPIInfo>(text).body;
 
-                    var body = data.body;
-
-                    var lottoInfo = new LottoInfo
+                    return new LottoInfo
                     {
                         gdate = body.drawDate,
                         gno = body.drawNo.ToString(),
                         bnum = body.bonusNum.ToString(),
                         nums = new List<string> { body.num1.ToString(), body.num2.ToString(), body.num3.ToString(), body.num4.ToString(), body.num5.ToString(), body.num6.ToString() }
                     };
-
-                    return lottoInfo;
 
                 }
 
