@@ -105,38 +105,31 @@ namespace LottoQR
 
 					string num1 = lottoInfo.nums[0];
 					m1Label.Text = num1;
-					var num1Color = Function.GetLottoBallEndColor(num1);
-					m1Frame.BackgroundColor = num1Color;
+					m1Frame.BackgroundColor = Function.GetLottoBallEndColor(num1);
 
 					string num2 = lottoInfo.nums[1];
 					m2Label.Text = num2;
-					var num2Color = Function.GetLottoBallEndColor(num2);
-					m2Frame.BackgroundColor = num2Color;
+					m2Frame.BackgroundColor = Function.GetLottoBallEndColor(num2);
 
 					string num3 = lottoInfo.nums[2];
 					m3Label.Text = num3;
-					var num3Color = Function.GetLottoBallEndColor(num3);
-					m3Frame.BackgroundColor = num3Color;
+					m3Frame.BackgroundColor = Function.GetLottoBallEndColor(num3);
 
 					string num4 = lottoInfo.nums[3];
 					m4Label.Text = num4;
-					var num4Color = Function.GetLottoBallEndColor(num4);
-					m4Frame.BackgroundColor = num4Color;
+					m4Frame.BackgroundColor = Function.GetLottoBallEndColor(num4);
 
 					string num5 = lottoInfo.nums[4];
 					m5Label.Text = num5;
-					var num5Color = Function.GetLottoBallEndColor(num5);
-					m5Frame.BackgroundColor = num5Color;
+					m5Frame.BackgroundColor = Function.GetLottoBallEndColor(num5);
 
 					string num6 = lottoInfo.nums[5];
 					m6Label.Text = num6;
-					var num6Color = Function.GetLottoBallEndColor(num6);
-					m6Frame.BackgroundColor = num6Color;
+					m6Frame.BackgroundColor = Function.GetLottoBallEndColor(num6);
 
 					string bNum = lottoInfo.bnum;
 					bonusLabel.Text = bNum;
-					var bNumColor = Function.GetLottoBallEndColor(bNum);
-					bonusFrame.BackgroundColor = bNumColor;
+					bonusFrame.BackgroundColor = Function.GetLottoBallEndColor(bNum);
 				}
 
 				resultLabel.Text = numbers;
