@@ -54,8 +54,7 @@ namespace LottoQR
 
         public int DeleteConfirmNumber(int id)
         {
-            var item = database.Table<ConfirmNumber>().Where(i => i.ID == id).FirstOrDefault();
-            return item == null ? 0 : database.Delete(item);
+            return database.Delete<ConfirmNumber>(id);
         }
 
         /// <summary>
@@ -122,8 +121,7 @@ namespace LottoQR
 
         public int DeleteLottoHistory(int id)
         {
-            var item = database.Table<LottoHistory>().Where(i => i.ID == id).FirstOrDefault();
-            return item == null ? 0 : database.Delete(item);
+            return database.Delete<LottoHistory>(id);
         }
     }
 
